@@ -496,7 +496,7 @@ namespace Real
         }
         protected int LoadLine(FileInOut pFileInOut, out Exception? pEx)
         {
-            var ret = pFileInOut.ReadLine(out var lineStr, out pEx, DoubleQuotation, false);
+            var ret = pFileInOut.ReadLine(out string lineStr, out pEx, DoubleQuotation, false);
             List<string>? lineCsv = null;
             if ((ret == 0) && (!Divide(lineStr, out lineCsv)))
             {
@@ -590,6 +590,7 @@ namespace Real
                     ret.Add(new List<string>() { "\"", "\"\"" });
                     break;
                 case CsvFileFormat.Normal:
+                case CsvFileFormat.DoubleQuotation:
                     ret.Add(new List<string>() { Delimiter.ToString(), Delimiter.ToString() });
                     ret.Add(new List<string>() { CharCode.CrLf, CharCode.CrLf });
                     ret.Add(new List<string>() { "\"", "\"\"" });

@@ -289,8 +289,7 @@ namespace Real
             foreach (var FilePath in FilePaths)
             {
                 // ファイル名を取得
-                var Split = FilePath.Split('\\');
-                var FileName = Split[Split.Length - 1];
+                var FileName = Path.GetFileName(FilePath);
 
                 var y = GetFormatPart(FileName, 'y');  //年取得
                 var M = GetFormatPart(FileName, 'M');  //月取得

@@ -57,6 +57,8 @@ namespace Real
         DQOnTabooRep,
         /// <summary>ダブルクォートが有る行に（偶数以外の）ダブルクォートを含む（＝タブーに違反する）文字列が含まれていると、ダブル（２つ）にし偶数「""」とする。</summary>
         DQOnTabooDbl,
+        /// <summary>ダブルクォートの有る項目も無い項目も読込みます。<para>保存時は区切り文字・改行・ダブルクォートを含む項目だけをダブルクォートで囲みます。</para></summary>
+        DoubleQuotation,
     }
 
 }

@@ -78,9 +78,9 @@ namespace Real
       /// </summary>
       public void Dispose()
       {
-        if( IWshShortcut != null ) { Marshal.FinalReleaseComObject(IWshShortcut); }
+        if( IWshShortcut != null && Marshal.IsComObject(IWshShortcut) ) { Marshal.FinalReleaseComObject(IWshShortcut); }
 
-        if( WshShell != null ) { Marshal.FinalReleaseComObject(WshShell); }
+        if( WshShell != null && Marshal.IsComObject(WshShell) ) { Marshal.FinalReleaseComObject(WshShell); }
       }
     }
 

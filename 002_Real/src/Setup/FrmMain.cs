@@ -450,7 +450,8 @@ namespace Setup
                 return false;
             }
             // Sorting puts the top folder first, since it is a prefix of every other entry name.
-            // The loop below starts at 1 to skip it and extracts only the rest.
+            // The loop below starts at 1 to skip it and extracts only the rest. The path box
+            // already ends with the top folder, so pCutPath 1 drops it from each entry's path.
             EntryNames.Sort();
             for (int i = 1; i < EntryNames.Count; i++)   // 0はディレクトリ名なのでパス
             {
@@ -459,7 +460,7 @@ namespace Setup
                     return false;
                 }
 
-                if(!Zip.Decompress(EntryNames[i], TxtDirectory.Text, out string SavePath, out pEx, AddBar)) {
+                if(!Zip.Decompress(EntryNames[i], TxtDirectory.Text, out string SavePath, out pEx, AddBar, 1)) {
                     return false;
                 }
                 pFiles.Add(SavePath);
