@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using Share;
 using Xunit;
@@ -121,6 +122,43 @@ namespace Real.Tests
                 Assert.Equal(src.Dir + "\\" + src.Top, Helper.Field<TextBox>(form, "TxtDirectory").Text);
                 Assert.Equal(DragDropEffects.None, Drag(form, "TxtDirectory_DragEnter", file));
             }
+        }
+
+        [Fact]
+        public void CancelAsksDuringAnInstallAStopRemovesWhatWasWrittenAndOtherwiseCloses()
+        {
+            var src = new Source();
+            var form = new Setup.FrmMain();
+            form.Show();
+            Helper.Field<TextBox>(form, "TxtDirectory").Text = src.Target;
+            var cancel = Helper.Field<Button>(form, "BtnCancel");
+            int questions = 0;
+            // Answers OK to every message box, so none can block the test.
+            var answer = new Timer { Interval = 10 };
+            answer.Tick += (s, e) =>
+            {
+                var box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f != form);
+                if (box == null) { return; }
+                questions++;
+                box.DialogResult = DialogResult.OK;
+            };
+            answer.Start();
+            // Cancel is clicked once the first file is being written (the percent label moves).
+            bool clicked = false;
+            form.ControlAdded += (s, e) => e.Control.TextChanged += (s2, e2) =>
+            {
+                if (e.Control.Text == "0%" || clicked) { return; }
+                clicked = true;
+                cancel.PerformClick();
+            };
+            Helper.Call(form, "BtnInstall_Click", new object[] { null, EventArgs.Empty });
+            answer.Stop();
+
+            Assert.Equal(1, questions);
+            Assert.False(form.IsDisposed);
+            Assert.Empty(Directory.GetFileSystemEntries(Path.Combine(src.Dir, src.Top)));
+            cancel.PerformClick();
+            Assert.True(form.IsDisposed);
         }
 
         static DragDropEffects Drag(Form pForm, string pHandler, string pPath)
