@@ -114,7 +114,6 @@ namespace C1.Win.C1FlexGrid
     {
         readonly C1FlexGrid Grid;
         internal readonly List<Row> List = new List<Row>();
-        int mFixed;
 
         internal RowCollection(C1FlexGrid pGrid) { Grid = pGrid; }
 
@@ -127,15 +126,11 @@ namespace C1.Win.C1FlexGrid
             {
                 while (List.Count < value) { List.Add(NewRow()); }
                 if (List.Count > value) { List.RemoveRange(value, List.Count - value); }
-                mFixed = Math.Min(mFixed, value);
+                Fixed = Math.Min(Fixed, value);
             }
         }
 
-        public int Fixed
-        {
-            get => mFixed;
-            set => mFixed = value;
-        }
+        public int Fixed { get; set; }
 
         public void Insert(int pRow) => List.Insert(pRow, NewRow());
 
@@ -168,7 +163,6 @@ namespace C1.Win.C1FlexGrid
     {
         readonly C1FlexGrid Grid;
         internal readonly List<Column> List = new List<Column>();
-        int mFixed;
 
         internal ColumnCollection(C1FlexGrid pGrid) { Grid = pGrid; }
 
@@ -183,15 +177,11 @@ namespace C1.Win.C1FlexGrid
             {
                 while (List.Count < value) { Insert(List.Count); }
                 while (List.Count > value) { Remove(List.Count - 1); }
-                mFixed = Math.Min(mFixed, value);
+                Fixed = Math.Min(Fixed, value);
             }
         }
 
-        public int Fixed
-        {
-            get => mFixed;
-            set => mFixed = value;
-        }
+        public int Fixed { get; set; }
 
         public void Insert(int pCol)
         {
