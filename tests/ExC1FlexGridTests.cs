@@ -1,5 +1,9 @@
+using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
+using System.Reflection;
+using C1.Win.C1FlexGrid;
 using RealNoteBook;
 using Xunit;
 
@@ -44,6 +48,11 @@ namespace Real.Tests
 
             grid.ExMakeColor("warn", Color.Red, Color.Yellow);
             grid.ExSetColor("warn", 1, "Name");
+            grid.ExSetColor("warn", grid.Rows.Count - 1, grid.Cols.Count - 1);
+            var styles = (Dictionary<Tuple<int, int>, string>)typeof(C1FlexGrid).GetField("CellStyleNames", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(grid);
+            Assert.Equal("warn", styles[Tuple.Create(grid.Rows.Count - 1, grid.Cols.Count - 1)]);
+            grid.ExClearColorAll();
+            Assert.All(styles.Values, name => Assert.Equal("", name));
             grid.ExSetInData(1, 0, "id", "7");
             Assert.Equal("7", grid.ExGetInData(1, 0, "id"));
             Assert.Equal("", grid.ExGetInData(1, 1, "id"));

@@ -53,10 +53,12 @@ namespace Real.Tests
                 form.Controls.Add(cmb);
                 foreach (string value in new[] { "a", "b", "c", "a", "d" }) { Assert.True(cmb.Add(value, out _)); }
                 Assert.Equal(new[] { "d", "a", "c" }, cmb.Items.Cast<object>().Select(o => o.ToString()));
+                Assert.True(cmb.Add("a", out _));
+                Assert.Equal(new[] { "a", "d", "c" }, cmb.Items.Cast<object>().Select(o => o.ToString()));
 
                 var loaded = new CmbHistory { FileName = file };
                 Assert.True(loaded.Load(out _));
-                Assert.Equal(new[] { "d", "a", "c" }, loaded.Items.Cast<object>().Select(o => o.ToString()));
+                Assert.Equal(new[] { "a", "d", "c" }, loaded.Items.Cast<object>().Select(o => o.ToString()));
             }
         }
 

@@ -14,15 +14,18 @@ namespace Real.Tests
             string dir = Path.Combine(Helper.NewDir(), "log");
             var logger = new LoggerEx(dir, "[head]");
             logger.AddInfoFncStart();
+            logger.AddDebug("trace");
             logger.AddError("boom");
 
             string[] lines = Helper.ReadSjis(Today(dir)).Split(new[] { "\r\n" }, StringSplitOptions.RemoveEmptyEntries);
-            Assert.Equal(2, lines.Length);
+            Assert.Equal(3, lines.Length);
             Assert.Contains("\t[InfoFnc]\t", lines[0]);
             Assert.EndsWith("\t[head]FncStart AddErrorFlushesTheQueuedLinesToTodaysFileWithTheHead", lines[0]);
-            Assert.Contains("\t[Error  ]\t", lines[1]);
-            Assert.Contains("LoggerTests.cs(", lines[1]);
-            Assert.EndsWith("\t[head]boom", lines[1]);
+            Assert.Contains("\t[Debug  ]\t", lines[1]);
+            Assert.EndsWith("\t[head]trace", lines[1]);
+            Assert.Contains("\t[Error  ]\t", lines[2]);
+            Assert.Contains("LoggerTests.cs(", lines[2]);
+            Assert.EndsWith("\t[head]boom", lines[2]);
         }
 
         [Fact]
@@ -47,6 +50,11 @@ namespace Real.Tests
             Assert.DoesNotContain("one", text);
             Assert.Contains("[Debug  ]\tf(   2)\ttwo\n", text);
             Assert.Contains("[InfoEve]\tf(   3)\tthree\n", text);
+
+            var broken = new Logger(Path.Combine(other, "log"));
+            broken.Add(LoggerLv.Error, "f", 4, "lost");
+            Assert.False(broken.Flush(out Exception ex));
+            Assert.NotNull(ex);
         }
     }
 }

@@ -88,7 +88,7 @@ namespace Real
             var lst = new List<string>();
             foreach (var item in this.Items)
             {
-                if (lst.Count < HistoryCnt - 1)
+                if (lst.Count < HistoryCnt - 1 && item.ToString() != pValue)
                 {
                     lst.Add(item.ToString());
                 }

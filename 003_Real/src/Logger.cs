@@ -51,7 +51,7 @@ namespace Real
             if (ToolFile.IsDirectory(DirPath, out var _) == false)
             {
                 // The result is discarded, so a folder that cannot be created only shows up later,
-                // when a flush tries to write into it.
+                // when Flush fails to write into it and returns false.
                 ToolFile.MakeDirectory(DirPath, out var _);
             }
         }
@@ -90,8 +90,7 @@ namespace Real
         /// <returns>成功/失敗</returns>
         public bool Flush(out Exception pEx)
         {
-            // This is never set to anything else and Flush always returns true, so the message box
-            // branch in AddError cannot run.
+            // 書込に失敗した時の例外
             pEx = null;
 
             // 古いファイルを削除
@@ -106,14 +105,15 @@ namespace Real
                 while (Queue.Count > 0)
                 {
                     var Str = Queue.Dequeue();
-                    // The first argument of WriteLine is passed as true and its error output is
-                    // discarded; whether a failed line is lost is decided inside FileInOut.
-                    FileInOut.WriteLine(true, Str, out var _);
+                    if (FileInOut.WriteLine(true, Str, out var ex) != 0)
+                    {
+                        pEx = ex;
+                    }
                 }
             }
             // Every queued line is dequeued even if writing it fails, so the queue is always empty
-            // afterwards.
-            return true;
+            // afterwards; a failed write makes the result false.
+            return pEx == null;
         }
 
         /// <summary>
@@ -188,6 +188,7 @@ namespace Real
             [CallerFilePath] string pFilePath = "",
             [CallerLineNumber] int pLineNumber = 0)
         {
+            Add(LoggerLv.Debug, pFilePath, pLineNumber, pStr);
         }
 
         /* privateメソッド==========================================================*/

@@ -309,9 +309,8 @@ namespace RealNoteBook {
 
     /// <summary>設定した色を既定に戻す</summary>
     public void ExClearColorAll() {
-      // Upper bounds stop one short, so the last row and last column keep their styles.
-      for (int i = Rows.Fixed; i < Rows.Count - 1; i++)
-        for (int j = 0; j < Cols.Count - 1; j++)
+      for (int i = Rows.Fixed; i < Rows.Count; i++)
+        for (int j = 0; j < Cols.Count; j++)
           SetCellStyle(i, j, "");
     }
 
