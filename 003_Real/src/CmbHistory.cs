@@ -93,10 +93,6 @@ namespace Real
                     lst.Add(item.ToString());
                 }
             }
-            if (lst.Contains(pValue))
-            {
-                lst.Remove(pValue);
-            }
             while (lst.Count > HistoryCnt)
             {
                 lst.RemoveAt(lst.Count - 1);
