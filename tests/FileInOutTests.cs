@@ -54,6 +54,12 @@ namespace Real.Tests
                 Assert.Equal("last", line);
                 Assert.Equal(14, file.GetFileSize(out _));
             }
+            using (var stream = new MemoryStream())
+            using (var file = new FileInOut(stream))
+            {
+                Assert.Equal(0, file.WriteLine(false, "a", out _));
+                Assert.Equal(new byte[] { (byte)'a', 13, 10 }, stream.ToArray());
+            }
             Assert.Equal(FileInOut.Result.Exception, new FileInOut(path + ".none").ReadByte(out _, out var missing));
             Assert.IsType<FileNotFoundException>(missing);
         }

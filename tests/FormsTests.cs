@@ -55,10 +55,13 @@ namespace Real.Tests
                 Assert.Equal(new[] { "d", "a", "c" }, cmb.Items.Cast<object>().Select(o => o.ToString()));
                 Assert.True(cmb.Add("a", out _));
                 Assert.Equal(new[] { "a", "d", "c" }, cmb.Items.Cast<object>().Select(o => o.ToString()));
+                cmb.Text = "e";
+                Assert.True(cmb.Add(cmb.Text, out _));
+                Assert.Equal(new[] { "e", "a", "d" }, cmb.Items.Cast<object>().Select(o => o.ToString()));
 
                 var loaded = new CmbHistory { FileName = file };
                 Assert.True(loaded.Load(out _));
-                Assert.Equal(new[] { "a", "d", "c" }, loaded.Items.Cast<object>().Select(o => o.ToString()));
+                Assert.Equal(new[] { "e", "a", "d" }, loaded.Items.Cast<object>().Select(o => o.ToString()));
             }
         }
 
@@ -192,6 +195,17 @@ namespace Real.Tests
                 }
                 Assert.True(left.Enabled);
                 Assert.True(stop.Enabled);
+
+                var panel = new Panel { Top = 80 };
+                var inner = new Button();
+                var off = new TextBox { Top = 120, Enabled = false };
+                panel.Controls.Add(inner);
+                form.Controls.AddRange(new Control[] { panel, off });
+                using (var enable = new ToolForm.Enable(form, inner, ""))
+                {
+                    Assert.False(enable.IsClickBtnStop());
+                }
+                Assert.False(off.Enabled);
 
                 using (var child = new Form { Width = 100, Height = 50 })
                 {

@@ -39,5 +39,20 @@ namespace Real.Tests
                 Helper.ReadSjis(path));
             Assert.Equal("c d", new IniFile(path).Get("Main", "Path"));
         }
+
+        [Fact]
+        public void SetKeepsALastLineWithoutBreakAndCommentMarksInAValueAndRereadsAFileThatWasLocked()
+        {
+            string path = Path.Combine(Helper.NewDir(), "a.ini");
+            File.WriteAllText(path, "[Main]\r\nLast=1");
+            var ini = new IniFile(path);
+            using (new FileStream(path, FileMode.Open, FileAccess.ReadWrite, FileShare.None))
+            {
+                Assert.Equal("", ini.Get("Main", "Last"));
+            }
+            Assert.Equal(0, ini.Set("Main", "Note", "a;b#c", out _));
+            Assert.Equal("[Main]\r\nLast=1\r\nNote=\"a;b#c\"\r\n", Helper.ReadSjis(path));
+            Assert.Equal("a;b#c", new IniFile(path).Get("Main", "Note"));
+        }
     }
 }

@@ -27,6 +27,14 @@ namespace Real.Tests
             {
                 Assert.Equal(new Size(1, 1), half.Size);
                 Assert.Equal(Color.FromArgb(255, 100, 100, 100), half.GetPixel(0, 0));
+                using (var rgb = new Bitmap(2, 2, PixelFormat.Format24bppRgb))
+                {
+                    for (int i = 0; i < 4; i++) { rgb.SetPixel(i % 2, i / 2, loaded.GetPixel(i % 2, i / 2)); }
+                    using (Bitmap rgbHalf = ToolDsp.ChgImgSize.Get(rgb, 1, 1))
+                    {
+                        Assert.Equal(Color.FromArgb(255, 100, 100, 100), rgbHalf.GetPixel(0, 0));
+                    }
+                }
             }
 
             using (Bitmap shot = ToolDsp.GetScreenShot(0, 0, 10, 8, out _))

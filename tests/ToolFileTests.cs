@@ -21,6 +21,10 @@ namespace Real.Tests
             Assert.Equal(0, ToolFile.CmpFile(a, b, out _));
             Assert.True(ToolFile.MoveFile(b, a, out _));
             Assert.False(File.Exists(b));
+            ToolFile.MoveFile(a, a, out _);
+            ToolFile.CopyFile(a, a, out _);
+            Assert.True(ToolFile.ReadFileAll(a, out text, out _));
+            Assert.Equal("本文", text);
             Assert.True(ToolFile.MakeEmptyFile(b, out _));
             Assert.Equal(0, ToolFile.GetFileLen(b, out _));
             Assert.True(ToolFile.DeleteFile(b, out _));
@@ -88,6 +92,7 @@ namespace Real.Tests
             FInfo tree = ToolFile.SrhFile(dir, "txt", pDelimiter: '/', pEmptyDir: false);
             Assert.Equal(new[] { "sub", "file2.txt", "file10.txt" }, tree.LowInfos.Select(f => f.Name));
             Assert.True(tree.LowInfos[0].IsDirectory);
+            Assert.Equal(("", "txt"), (tree.LowInfos[0].Ext, tree.LowInfos[1].Ext));
             Assert.Equal("sub/c.txt", tree.LowInfos[0].LowInfos[0].FullPathWithoutTop);
             Assert.Equal(Path.Combine(dir, "file2.txt"), tree.LowInfos[1].FullPath);
 

@@ -31,6 +31,8 @@ namespace Real.Tests
             Assert.Equal(outDir + "\\bin.dat", outFile);
             Assert.Equal(new byte[] { 1, 2, 3 }, File.ReadAllBytes(Path.Combine(outDir, "bin.dat")));
             Assert.Equal(3, written);
+            Assert.True(zip.Decompress("top/text.txt", outDir, out outFile, out _));
+            Assert.Equal("日本語", Helper.ReadSjis(Path.Combine(outDir, "top", "text.txt")));
             Assert.True(zip.Decompress("top/", outDir, out outFile, out _));
             Assert.True(Directory.Exists(Path.Combine(outDir, "top")));
         }

@@ -81,7 +81,7 @@ namespace Real
         public bool Add(string pValue, out Exception? pEx)
         {
             pEx = null;
-            if (this.Text == pValue)
+            if (Items.Count > 0 && Items[0].ToString() == pValue)
             {
                 return true;
             }

@@ -32,9 +32,8 @@ namespace Real
             get
             {
                 int pos = Name.LastIndexOf(".");
-                // With no dot, or only a leading dot, this returns the whole Name, not an empty
-                // string.
-                return pos <= 0 ? Name : Name.Substring(pos + 1);
+                // With no dot, or only a leading dot, there is no extension.
+                return pos <= 0 ? "" : Name.Substring(pos + 1);
             }
         }
 

@@ -50,7 +50,8 @@ namespace Real
         //------------------------------------------------------------------------------
         ~FileInOut()
         {
-            Dispose();
+            // 呼出し元のストリームは閉じない
+            if (Path != null) { Dispose(); }
         }
         //==============================================================================
         public int ReadByte(out byte pResult, out Exception pEx)
@@ -182,10 +183,10 @@ namespace Real
             try
             {
 
-                // A non-append write closes any open stream and reopens with Create, which
-                // truncates the file. Later appends reuse that stream, so write with false first
-                // and true after.
-                if (!pAppend)
+                // A non-append write on a path closes any open stream and reopens with Create,
+                // which truncates the file. Later appends reuse that stream, so write with false
+                // first and true after. A caller's stream is kept and written at its position.
+                if (!pAppend && Path != null)
                 {
                     Close();
                 }
@@ -321,15 +322,15 @@ namespace Real
             foreach (char ch in pMsg)
             {
                 // Adds the character to the hidden AutoSize label to measure the current line. If
-                // that makes the line wider than the parent, it starts a new line, adds one line
-                // height, and measures the same character again.
+                // that makes a line of several characters wider than the parent, it starts a new
+                // line, adds one line height, and measures the same character again.
                 while (true)
                 {
 
                     LblDmy.Text += ch.ToString();
 
                     int width = GetWidth();
-                    if (width > pParent.Width)
+                    if (width > pParent.Width && LblDmy.Text.Length > 1)
                     {
                         LblDmy.Text = "";
                         LblMsg.Text += "\n";

@@ -38,12 +38,13 @@ namespace Real
     public static Bitmap GetScreenShot(Int32 pLeft, Int32 pTop, Int32 pRight, Int32 pBottom, out Exception pEx)
     {
       pEx = null;
+      Bitmap vBitmap = null;
 
       try
       {
         // Right and bottom are exclusive: (10,10)-(110,60) gives a 100×50 image. A zero or
         // negative size throws and is reported through pEx.
-        Bitmap vBitmap = new Bitmap(pRight - pLeft, pBottom - pTop);
+        vBitmap = new Bitmap(pRight - pLeft, pBottom - pTop);
 
         using (Graphics vGrp = Graphics.FromImage(vBitmap))
         {
@@ -52,7 +53,7 @@ namespace Real
           return vBitmap;
         }
       }
-      catch (Exception vEx) { pEx = vEx; return null; }
+      catch (Exception vEx) { vBitmap?.Dispose(); pEx = vEx; return null; }
     }
 
     public static Boolean SaveScreenShot(String pPath, Int32 pLeft, Int32 pTop, Int32 pRight, Int32 pBottom, out Exception pEx)
@@ -90,8 +91,8 @@ namespace Real
     public static class ChgImgSize
     {
       /// <summary>
-      /// Buffers assume 4 bytes per pixel with no row padding, so Stride is Width*4. Width 3 gives
-      /// a stride of 12.
+      /// Buffers hold 4 bytes per pixel (32bppArgb) with no row padding, so Stride is Width*4.
+      /// Width 3 gives a stride of 12.
       /// </summary>
       private class Info
       {
@@ -133,7 +134,7 @@ namespace Real
 
         Before = new Info(pBitmap.Width, pBitmap.Height);
 
-        BitmapData vBitsBefore = pBitmap.LockBits(new Rectangle(0, 0, Before.Width, Before.Height), ImageLockMode.ReadOnly, pBitmap.PixelFormat);
+        BitmapData vBitsBefore = pBitmap.LockBits(new Rectangle(0, 0, Before.Width, Before.Height), ImageLockMode.ReadOnly, PixelFormat.Format32bppArgb);
 
         Marshal.Copy(vBitsBefore.Scan0, Before.Bytes, 0, Before.Size);
 
@@ -169,11 +170,11 @@ namespace Real
 
         if( pBar != null ) { pBar.Value = After.Height; }
 
-        // The new bitmap keeps the source pixel format, and its buffer is filled using the same
-        // 4-byte layout.
-        Bitmap vAfterBitmap = new Bitmap(After.Width, After.Height, pBitmap.PixelFormat);
+        // The source is read as 32bppArgb whatever its format, so the new bitmap uses that format
+        // and the same 4-byte layout.
+        Bitmap vAfterBitmap = new Bitmap(After.Width, After.Height, PixelFormat.Format32bppArgb);
 
-        BitmapData vBitsAfter = vAfterBitmap.LockBits(new Rectangle(0, 0, After.Width, After.Height), ImageLockMode.WriteOnly, pBitmap.PixelFormat);
+        BitmapData vBitsAfter = vAfterBitmap.LockBits(new Rectangle(0, 0, After.Width, After.Height), ImageLockMode.WriteOnly, PixelFormat.Format32bppArgb);
 
         Marshal.Copy(After.Bytes, 0, vBitsAfter.Scan0, After.Bytes.Length);
 

@@ -17,7 +17,7 @@ namespace Real
     /// </summary>
     public class ToolFile
     {
-        [DllImport("kernel32.dll")]
+        [DllImport("kernel32.dll", CharSet = CharSet.Unicode)]
         static extern bool MoveFileEx(
             string SrcFile,
             string DestFile, //削除の場合はnullを設定
@@ -217,9 +217,8 @@ namespace Real
                 bool match = false;
                 foreach (string Ext in pExts)
                 {
-                    // The dot is not escaped, so it matches any character: "txt" also matches a
-                    // name ending in "atxt". Ext is used as a regex.
-                    if (Regex.IsMatch(rtn.Name, @"." + Ext + "$"))
+                    // Ext is matched literally after a dot: "txt" matches "a.txt", not "atxt".
+                    if (Regex.IsMatch(rtn.Name, @"\." + Regex.Escape(Ext) + "$"))
                     {
                         match = true;
                         break;
@@ -356,8 +355,8 @@ namespace Real
         }
 
         /// <summary>
-        /// When bUp is true, any existing destination is deleted first and failures are ignored,
-        /// since File.Move throws if the target exists.
+        /// When bUp is true, any existing destination other than pFrom itself is deleted first and
+        /// failures are ignored, since File.Move throws if the target exists.
         /// </summary>
         public static bool MoveFile(string pFrom, string pTo, out Exception pEx, bool bUp = true)
         {
@@ -366,7 +365,7 @@ namespace Real
                 return false;
             }
 
-            if (bUp)
+            if (bUp && !string.Equals(pFrom, pTo, StringComparison.OrdinalIgnoreCase))
             {
                 Exception ex;
                 DeleteFile(pTo, out ex);
@@ -391,9 +390,8 @@ namespace Real
                 return false;
             }
 
-            // This overwrites pEx; when pTo is absent, pEx holds a not-found exception even though
-            // the copy succeeds.
-            if (pOverwrite && IsFile(pTo, out pEx))
+            // 同じパスへのコピーでは元ファイルを削除しない
+            if (pOverwrite && !string.Equals(pFrom, pTo, StringComparison.OrdinalIgnoreCase) && IsFile(pTo, out _))
             {
                 if (!DeleteFile(pTo, out pEx))
                 {
@@ -506,8 +504,8 @@ namespace Real
                 dif += Math.Abs((int)bytes1[i] - (int)bytes2[i]);
             }
 
-            // Two empty files divide 0 by 0 and give NaN.
-            return dif / 255 / (long)pLen1;
+            // Two empty files have no differing bytes and give 0.
+            return pLen1 == 0 ? 0 : dif / 255 / (long)pLen1;
         }
 
         public static string GetRndTempFileName()

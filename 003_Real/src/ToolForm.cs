@@ -81,6 +81,8 @@ namespace Real
             readonly Form Form;
             readonly Button BtnStop;
             readonly string StopMsg;
+            //  待ちの前から無効なコントロール
+            readonly List<Control> Disabled = new List<Control>();
 
             public Enable(Form pForm = null, Button pBtnStop = null, string pStopMsg = "")
             {
@@ -98,7 +100,8 @@ namespace Real
                 Form.Enabled = true;
                 if (BtnStop != null)
                 {
-                    BtnStop.Enabled = true;
+                    //  パネル等の中にあるStopボタンも押せるよう、親コントロールも有効にする
+                    for (Control Control = BtnStop; Control != null; Control = Control.Parent) { Control.Enabled = true; }
                     BtnStop.Click += BtnStop_Click;
                 }
             }
@@ -137,11 +140,13 @@ namespace Real
 
             void Set(Control pControl, bool pEnable)
             {
-                pControl.Enabled = pEnable;
                 foreach (Control Control in pControl.Controls)
                 {
                     Set(Control, pEnable);
                 }
+                //  待ちの前から無効なコントロールは、有効に戻さない
+                if (!pEnable && !pControl.Enabled) { Disabled.Add(pControl); }
+                pControl.Enabled = pEnable && !Disabled.Contains(pControl);
             }
 
             //  btnStop が押下されたとき

@@ -117,7 +117,7 @@ namespace Real
             uint pcchOut = 0;
 
             // 必要なサイズを取得
-            AssocQueryString(AssocF.Init_IgnoreUnknown, AssocStr.DDETopic, pExt, null, null, ref pcchOut);
+            AssocQueryString(AssocF.Init_IgnoreUnknown, AssocStr.Executable, pExt, null, null, ref pcchOut);
             if (pcchOut==0)
             {
                 return "";
@@ -125,9 +125,7 @@ namespace Real
 
             // 必要な文字列を取得
             var pOut = new StringBuilder((int)pcchOut);
-            // This queries DDETopic, not the executable, so the result is the DDE topic registered
-            // for the extension.
-            AssocQueryString(AssocF.Init_IgnoreUnknown, AssocStr.DDETopic, pExt, null, pOut, ref pcchOut);
+            AssocQueryString(AssocF.Init_IgnoreUnknown, AssocStr.Executable, pExt, null, pOut, ref pcchOut);
 
             return pOut.ToString();
         }

@@ -190,7 +190,7 @@ namespace Real
 					// pExt goes into the pattern unescaped, so it may hold a regex such as
 					// "(txt|csv)". Only files are filtered; folders are kept even when nothing in
 					// them matched.
-					if ( Regex.IsMatch( fInfo.Name , "." + pExt + "$" ) == false ) { return null; }
+					if ( Regex.IsMatch( fInfo.Name , @"\." + pExt + "$" ) == false ) { return null; }
 				}
 			}
 
@@ -299,7 +299,7 @@ namespace Real
 		//--------------------------------------------------------
 		//	リブート後にファイルを削除する
 		//--------------------------------------------------------
-		[DllImport( "kernel32.dll" )]
+		[DllImport( "kernel32.dll" , CharSet = CharSet.Unicode )]
 		private static extern bool MoveFileEx( string SrcFile , string DestFile , int MoveFlags );
 		/// <summary>
 		/// 0x00000004 with a null destination is the Win32 delay-until-reboot delete. The request
@@ -315,9 +315,9 @@ namespace Real
 		{
 			if( ToolFile.IsFile( pFrom , out pEx ) == false )
 			{ return false; }
-			// File.Move throws when pTo exists, so it is removed first. The result is ignored; if
-			// removal fails, File.Move reports the error.
-			if ( bUp == true )
+			// File.Move throws when pTo exists, so it is removed first unless it is pFrom itself.
+			// The result is ignored; if removal fails, File.Move reports the error.
+			if ( bUp == true && string.Equals( pFrom , pTo , StringComparison.OrdinalIgnoreCase ) == false )
 			{
 				//すでにあったら削除
 				ToolFile.DeleteFile( pTo , out Exception xTempEx );
@@ -343,9 +343,9 @@ namespace Real
 			{ return false; }
 			// File.Copy without overwrite throws when pTo exists, so an existing target is removed
 			// first, and a failed removal stops the copy.
-			if ( pOverwrite == true )
+			if ( pOverwrite == true && string.Equals( pFrom , pTo , StringComparison.OrdinalIgnoreCase ) == false )
 			{
-				if( ToolFile.IsFile( pTo , out pEx ) == true )
+				if( ToolFile.IsFile( pTo , out Exception xTempEx ) == true )
 				{
 					if( ToolFile.DeleteFile( pTo , out pEx ) == false )
 					{
@@ -689,7 +689,7 @@ namespace Real
 			get
 			{
 				int index = Name.LastIndexOf( "." );
-				if( index <= 0 ) { return Name; }
+				if( index <= 0 ) { return ""; }
 				return Name.Substring( index+1 );
 			}
 		}

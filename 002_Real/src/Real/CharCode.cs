@@ -90,7 +90,7 @@ namespace Real{
 		/// <param name="pStart">開始index</param>
 		/// <param name="pCnt">個数</param>
 		/// <returns>Encording.GetStringメソッド結果</returns>
-		public string BytesToStr(byte[] pBytes, int pStart = 0, int pCnt = Int32.MaxValue) => Encoding.GetString(pBytes, pStart, pCnt < pBytes.Length ? pCnt : pBytes.Length);
+		public string BytesToStr(byte[] pBytes, int pStart = 0, int pCnt = Int32.MaxValue) => Encoding.GetString(pBytes, pStart, pCnt < pBytes.Length - pStart ? pCnt : pBytes.Length - pStart);
 	}
 
 	/// <summary>

@@ -42,8 +42,8 @@ namespace Real{
 			CharCode = Real.CharCode.Get(pCharCodeKind);
 		}
 		/// <summary>
-		/// Path stays null here. Close, which Dispose and the finalizer call, also closes this
-		/// passed-in stream.
+		/// Path stays null here. Close, which Dispose calls, also closes this passed-in stream;
+		/// the finalizer leaves it open.
 		/// </summary>
 		public FileInOut(Stream pStream, CharCodeKind pCharCodeKind = CharCodeKind.ShiftJis_CrLf) {
 			Stream = pStream;
@@ -53,7 +53,7 @@ namespace Real{
 		/// <summary>
 		/// デストラクタ
 		/// </summary>
-		~FileInOut() { Dispose(); }
+		~FileInOut() { if (Path != null) { Dispose(); } }
 
 		/// <summary>
 		/// インスタンスが使用しているリソースをすべて放棄する。
@@ -197,9 +197,10 @@ namespace Real{
 			pEx = null;
 
 			try {
-				// A non-append write closes any open stream, and FileMode.Create truncates the
-				// file. Append writes reuse the stream that is already open.
-				if (!pAppend) { Close(); }
+				// A non-append write on a path closes any open stream, and FileMode.Create
+				// truncates the file. Append writes, and writes to a caller's stream, reuse the
+				// stream that is already open.
+				if (!pAppend && Path != null) { Close(); }
 				if (Stream == null) {
 					Stream = new FileStream(Path, pAppend ? FileMode.Append : FileMode.Create, FileAccess.Write);
 				}

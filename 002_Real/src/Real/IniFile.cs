@@ -61,8 +61,9 @@ namespace Real{
 			var value = Get(pSection, pKey);
 			var tc = TypeDescriptor.GetConverter(typeof(T));
 			try {
-				// A missing key arrives here as "", which most converters reject, so pDefault is
-				// returned. Any conversion failure does the same.
+				// A missing key arrives here as "" and returns pDefault. Any conversion failure
+				// does the same.
+				if (value == "") { return pDefault; }
 				return (T)tc.ConvertFromString(value);
 			} catch {
 				return pDefault;
@@ -149,7 +150,8 @@ namespace Real{
 			/// <param name="pEx">失敗時に例外情報</param>
 			/// <returns>ファイルの終端にたどり着いたらTrue</returns>
 			public bool Load(out Exception pEx){
-				// The flag is set before reading, so lookups never retry a failed or partial load.
+				// The flag is set before reading. A failed read of an existing file clears it, so
+				// the next lookup loads again instead of working on a partial tree.
 				LoadFlg = true;
 				Lines.Clear();
 				// Lines before the first section attach to the root. On save they are written
@@ -161,13 +163,13 @@ namespace Real{
 					while (true)
 					{
 						// 行読込
-						var ret = fio.ReadLine(out string vLine, out pEx);
+						var ret = fio.ReadLine(out string vLine, out pEx, false, true);
 						if(ret == FileInOut.Result.Eof) {
-							// A last line without a line ending ends the load with false, and that
-							// line is not added.
+							// A last line without a line ending is read as a line too.
 							return true;
 						}
 						if (ret != 0) {
+							LoadFlg = !File.Exists(Path);
 							return false;
 						}
 
@@ -221,9 +223,9 @@ namespace Real{
 					vC = $"{CharKind.SectionStart}{pLine.Section}{CharKind.SectionEnd}{pLine.Comment}";
 				} else if (pLine.Key != ""){
 					var sVal = pLine.Value;
-					// Quotes are added only when the value holds a space or tab. A value that was
-					// quoted but has no spaces is written back without quotes.
-					if (pLine.Value.IndexOfAny(CharKind.Spaces) >= 0) {
+					// Quotes are added only when the value holds a space, tab, '#' or ';'. A value
+					// that was quoted but has none of them is written back without quotes.
+					if (pLine.Value.IndexOfAny(CharKind.Spaces) >= 0 || pLine.Value.IndexOfAny(CharKind.Comments) >= 0) {
 						sVal = $"{CharKind.DblQrt}{sVal}{CharKind.DblQrt}";
 					}
 					vC = $"{pLine.Key}{CharKind.Equal}{sVal}{pLine.Comment}";
@@ -368,6 +370,12 @@ namespace Real{
 				pValue = "";
 				pComment = "";
 				int p = pLine.IndexOfAny(CharKind.Comments);
+				// 引用符で囲まれた値の中の'#'と';'はコメントにしない
+				int e = pLine.IndexOf(CharKind.Equal);
+				if (0 < e && e < p && pLine[e + 1] == CharKind.DblQrt) {
+					int q = pLine.IndexOf(CharKind.DblQrt, e + 2);
+					if (q > p) { p = pLine.IndexOfAny(CharKind.Comments, q); }
+				}
 				if (p >= 0)	{
 					pComment= pLine.Substring(p);
 					pLine = pLine.Substring(0, p);
@@ -435,7 +443,7 @@ namespace Real{
 			/// <param name="pSection">セクション</param>
 			private Line SrhSection(string pSection) {
 				// Loads on first lookup. A load error is ignored and the lookup runs on whatever
-				// was read.
+				// was read; after a failed read of an existing file the next lookup loads again.
 				if(!LoadFlg) { Load(out Exception dmy); }
 				foreach(var tSection in Lines) {
 					if(tSection.Section == "") { continue; }

@@ -85,9 +85,9 @@ namespace Real {
 			}
 			if( ! finfo.IsDirectory ) {
 				if( pExt != "" ) {
-					// pExt goes into a regular expression as is, and the "." before it matches any
-					// character, so "txt" also matches a name ending "atxt".
-					if( ! Regex.IsMatch( finfo.Name, "." + pExt + "$" ) ) return null;
+					// pExt goes into a regular expression as is, after a literal ".", so "txt"
+					// does not match a name ending "atxt".
+					if( ! Regex.IsMatch( finfo.Name, @"\." + pExt + "$" ) ) return null;
 				}
 			} else {
 				if( pRecursion > 0 ) {
@@ -164,7 +164,7 @@ namespace Real {
 			}
 			return true;
 		}
-		[DllImport( "kernel32.dll" )]
+		[DllImport( "kernel32.dll", CharSet = CharSet.Unicode )]
 		static extern bool MoveFileEx( string SrcFile, string DestFile, int MoveFlags );
 		/// <summary>
 		/// Flag 4 is MOVEFILE_DELAY_UNTIL_REBOOT; with a null destination the file is deleted at
@@ -174,9 +174,9 @@ namespace Real {
 			=> MoveFileEx( pPath, null, 4 );
 		public static bool MoveFile( string pFrom, string pTo, out Exception pEx, bool bUp = true ) {
 			if( ! IsFile( pFrom, out pEx ) ) return false;
-			// Any existing target is deleted first because File.Move fails when the target exists;
-			// a failed delete surfaces as the Move error.
-			if( bUp ) {
+			// Any existing target other than pFrom itself is deleted first because File.Move fails
+			// when the target exists; a failed delete surfaces as the Move error.
+			if( bUp && ! string.Equals( pFrom, pTo, StringComparison.OrdinalIgnoreCase ) ) {
 				DeleteFile( pTo, out Exception _ );
 			}
 			try {
@@ -189,10 +189,10 @@ namespace Real {
 		}
 		public static bool CopyFile( string pFrom, string pTo, out Exception pEx, bool pOverwrite = true ) {
 			if( ! IsFile( pFrom, out pEx ) ) return false;
-			if( pOverwrite ) {
+			if( pOverwrite && ! string.Equals( pFrom, pTo, StringComparison.OrdinalIgnoreCase ) ) {
 				// Unlike MoveFile, a failed delete of the target stops the copy and returns that
 				// error.
-				if( IsFile( pTo, out pEx ) ) {
+				if( IsFile( pTo, out Exception _ ) ) {
 					if( ! DeleteFile( pTo, out pEx ) ) return false;
 				}
 			}
@@ -371,9 +371,8 @@ namespace Real {
 		public string Ext {
 			get {
 				int index = Name.LastIndexOf( "." );
-				// For a name without such a dot, Ext returns the whole name rather than an empty
-				// string.
-				if( index < 1 ) return Name;
+				// A name without such a dot has no extension.
+				if( index < 1 ) return "";
 				return Name.Substring( index + 1 );
 			}
 		}

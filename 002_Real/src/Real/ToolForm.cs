@@ -19,9 +19,12 @@ namespace Real {
 			private readonly Form Form;
 			private readonly Button BtnStop;
 			private readonly string StopMsg;
+			//  待ちの前から無効なコントロール
+			private readonly List<Control> Disabled = new List<Control>();
 			/// <summary>
-			/// Disables every control on pForm but re-enables the form itself and pBtnStop, so only
-			/// the stop button responds during long work. With a null pForm nothing is changed.
+			/// Disables every control on pForm but re-enables the form itself and pBtnStop with its
+			/// parents, so only the stop button responds during long work. With a null pForm nothing
+			/// is changed.
 			/// </summary>
 			public Enable( Form pForm = null, Button pBtnStop = null, string pStopMsg = "" ) {
 				Form = pForm;
@@ -32,7 +35,7 @@ namespace Real {
 				Set( Form, false );
 				Form.Enabled = true;
 				if( BtnStop != null ) {
-					BtnStop.Enabled = true;
+					for( Control control = BtnStop; control != null; control = control.Parent ) control.Enabled = true;
 					BtnStop.Click += BtnStop_Click;
 				}
 			}
@@ -51,16 +54,16 @@ namespace Real {
 					BtnStop.Click -= BtnStop_Click;
 					BtnStop.Enabled = false;
 				}
-				// Re-enables every control, so controls that were disabled before the lock come
-				// back enabled.
+				// Re-enables every control except those that were disabled before the lock.
 				Set( Form, true );
 				Form.Cursor = Cursors.Default;
 			}
 			private void Set( Control pControl, bool pEnable ) {
-				pControl.Enabled = pEnable;
 				foreach( Control contol in pControl.Controls ) {
 					Set( contol, pEnable );
 				}
+				if( ! pEnable && ! pControl.Enabled ) Disabled.Add( pControl );
+				pControl.Enabled = pEnable && ! Disabled.Contains( pControl );
 			}
 			private void BtnStop_Click( object sender, EventArgs e ) {
 				// With a message, stopping needs OK in a confirm box; Cancel keeps the work going.

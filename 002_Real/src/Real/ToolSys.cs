@@ -106,11 +106,11 @@ namespace Real {
 			// First call with a null buffer only asks for the size in characters, including the
 			// terminating null.
 			uint pcchOut = 0;
-			_ = AssocQueryString( AssocF.Init_IgnoreUnknown, AssocStr.DDETopic, pExt, null, null, ref pcchOut );
+			_ = AssocQueryString( AssocF.Init_IgnoreUnknown, AssocStr.Executable, pExt, null, null, ref pcchOut );
 			// A size of 0 means no association value was found, and "" is returned.
 			if( pcchOut == 0 ) return "";
 			StringBuilder pszOut = new StringBuilder( (int)pcchOut );
-			_ = AssocQueryString( AssocF.Init_IgnoreUnknown, AssocStr.DDETopic, pExt, null, pszOut, ref pcchOut );
+			_ = AssocQueryString( AssocF.Init_IgnoreUnknown, AssocStr.Executable, pExt, null, pszOut, ref pcchOut );
 			return pszOut.ToString();
 		}
 	}

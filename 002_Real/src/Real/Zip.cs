@@ -95,6 +95,9 @@ namespace Real {
 						return ToolFile.MakeDirectory(pOutFile, out pEx);
 					}
 
+					// 親フォルダが無い場合は作成する
+					if (!ToolFile.MakeDirectory(pOutFile.Substring(0, pOutFile.LastIndexOf('\\')), out pEx)) return false;
+
 					using (Stream fs = zae.Open()) {
 						using (FileStream wfs = new FileStream(pOutFile, FileMode.Create, FileAccess.Write)) {
 							while (true) {
