@@ -41,6 +41,10 @@ namespace Real.Tests
                 bar.DspPercent = false;
                 Assert.Empty(form.Controls.OfType<Label>());
             }
+            using (var plain = new Bar { Width = 10, Height = 5 })
+            {
+                plain.Value = 1;
+            }
         }
 
         [Fact]

@@ -24,7 +24,9 @@ namespace Real
       e.Effect = DragDropEffects.None;
 
       FilePath = "";
-      // Reset here so an earlier rejected drag leaves no stale image or path behind.
+      // Reset here so an earlier rejected drag leaves no stale image or path behind. An image that
+      // was decoded but not dropped is disposed.
+      if( Bitmap != (Control as PictureBox).Image ) { Bitmap?.Dispose(); }
       Bitmap = null;
 
       if( !GetPath(e, out string vPath) ) { return; }

@@ -95,6 +95,7 @@ namespace Real
             {
                 return;
             }
+            Application.ApplicationExit -= AppEnd;
             DelTimer.Stop();
             ((NotifyIcon)DelTimer.Tag).Dispose();
             DelTimer.Dispose();

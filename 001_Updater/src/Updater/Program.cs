@@ -163,7 +163,7 @@ namespace Updater
             else {
                 string newHistoryUrl = IniFile.Get(IniSection, IniKeyNewHistoryUrl, "");
                 if (newHistoryUrl != "") {
-                    new Real.FrmDownLoadFile(newHistoryUrl, historyPath, null).ShowDialog();
+                    new Real.FrmDownLoadFile(newHistoryUrl, historyPath, DownloadCompleted).ShowDialog();
                 }
             }
             if (!FileGetResult) {
@@ -188,6 +188,7 @@ namespace Updater
                 Process.Start(Application.ExecutablePath, pIniKey);
             }
             catch {
+                return false;
             }
             return true;
         }

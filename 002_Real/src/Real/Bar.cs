@@ -27,7 +27,7 @@ namespace Real {
 
 		private const int LblPercentLeft = 5;
 		private double mValue = 0;
-		private SolidBrush SolidBrush = null;
+		private SolidBrush SolidBrush = new SolidBrush(default(Color));
 		[Description("現在値")]
 		public double Value {
 			get => mValue;
@@ -54,14 +54,17 @@ namespace Real {
 		public void Dsp() {
 			// Bar width in pixels. Example: Value 30, MaxValue 120, Width 200 gives 50.
 			var bar = (int)(((double)Value / (double)MaxValue) * Width);
-			// Skips the redraw, label update and DoEvents when neither the bar width nor the
-			// control width has changed.
+			// Skips the redraw and DoEvents when neither the bar width nor the control width has
+			// changed; the percent label is still updated.
 			if (DspWidth == bar && PreWidth == Width) {
+				DspLblPercent();
 				return;
 			}
 
 			DspWidth = bar;
 			PreWidth = Width;
+			// 置き換える前の画像は破棄する
+			var vOldImage = Image;
 			if(Width > 0 && Height > 0) {
 				var bitmap = new Bitmap(Width, Height);
 				using (var g = Graphics.FromImage(bitmap)) {
@@ -71,6 +74,7 @@ namespace Real {
 			} else {
 				Image = null;
 			}
+			vOldImage?.Dispose();
 			// 即時再描画
 			Update();
 

@@ -3,36 +3,6 @@ using System.Text;
 
 namespace Real{
 	/// <summary>
-	/// 文字コード
-	/// </summary>
-	public enum CharCodeKind{
-		/// <summary>
-		/// Shift-JIS、改行コードCrLf
-		/// </summary>
-		ShiftJis_CrLf,
-
-		/// <summary>
-		/// Utf-8、改行コードCrLf
-		/// </summary>
-		Utf8_CrLf,
-
-		/// <summary>
-		/// Utf-8、改行コードLf
-		/// </summary>
-		Utf8_Lf,
-
-		/// <summary>
-		/// EUC-JP、改行コードLf
-		/// </summary>
-		EucJp_Lf,
-
-		/// <summary>
-		/// UniCode(UTF-16)、改行コードCrLf
-		/// </summary>
-		UniCode_CrLf,
-	}
-
-	/// <summary>
 	/// 文字コードの親クラス
 	/// </summary>
 	public abstract class CharCode {

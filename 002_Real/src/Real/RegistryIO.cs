@@ -3,14 +3,6 @@ using Microsoft.Win32;
 
 namespace Real{
 	/// <summary>
-	/// 使用するレジストリを示す
-	/// </summary>
-	public enum RegistryIOKind{
-		CurrentUser,
-		LocalMachine,
-	}
-
-	/// <summary>
 	/// レジストリ入出力クラス
 	/// </summary>
 	public class RegistryIO{
