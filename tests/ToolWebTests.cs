@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Text;
 using System.Threading;
+using System.Windows.Forms;
 using Xunit;
 
 namespace Real.Tests
@@ -18,11 +19,18 @@ namespace Real.Tests
                 Assert.Equal(modified, ToolWeb.GetWriteTime(server.Url + "file", out _));
 
                 string path = Path.Combine(Helper.NewDir(), "file");
-                var done = new ManualResetEvent(false);
-                bool result = false;
+                bool? result = null;
                 long total = 0;
-                new ToolWeb.DownLoadFile(server.Url + "file", path, (ok, ex) => { result = ok; done.Set(); return 0; }, (received, all) => { total = all; return 0; });
-                Assert.True(done.WaitOne(30000));
+                // Started on a form's thread, as FrmDownLoadFile does, so progress comes before completion.
+                var previous = SynchronizationContext.Current;
+                SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+                try
+                {
+                    new ToolWeb.DownLoadFile(server.Url + "file", path, (ok, ex) => { result = ok; return 0; }, (received, all) => { total = all; return 0; });
+                    var end = DateTime.Now.AddSeconds(30);
+                    while (result == null && DateTime.Now < end) { Application.DoEvents(); Thread.Sleep(10); }
+                }
+                finally { SynchronizationContext.SetSynchronizationContext(previous); }
                 Assert.True(result);
                 Assert.Equal(body, File.ReadAllBytes(path));
                 Assert.Equal(body.Length, total);
