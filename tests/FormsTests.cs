@@ -11,7 +11,7 @@ namespace Real.Tests
     public class FormsTests
     {
         /// <summary>Pumps messages until pDone or ten seconds.</summary>
-        static void Pump(Func<bool> pDone)
+        internal static void Pump(Func<bool> pDone)
         {
             var end = DateTime.Now.AddSeconds(10);
             while (!pDone() && DateTime.Now < end) { Application.DoEvents(); System.Threading.Thread.Sleep(10); }

@@ -27,8 +27,7 @@ namespace Real.Tests
                 try
                 {
                     new ToolWeb.DownLoadFile(server.Url + "file", path, (ok, ex) => { result = ok; return 0; }, (received, all) => { total = all; return 0; });
-                    var end = DateTime.Now.AddSeconds(30);
-                    while (result == null && DateTime.Now < end) { Application.DoEvents(); Thread.Sleep(10); }
+                    FormsTests.Pump(() => result != null);
                 }
                 finally { SynchronizationContext.SetSynchronizationContext(previous); }
                 Assert.True(result);
