@@ -60,12 +60,12 @@ namespace Real{
 			return (T)tc.ConvertFromString(Get(pDNo));
 		}
 
-		private int GNo;
+		private int NextNo;
 		public string GetNext() => GetNext<string>();
 		public T GetNext<T>() {
-			// GNo is reset only by Load, so Add does not move the read position.
-			GNo++;
-			return Get<T>(GNo - 1);
+			// NextNo is reset only by Load, so Add does not move the read position.
+			NextNo++;
+			return Get<T>(NextNo - 1);
 		}
 
 		public bool Load(string pPath, out Exception pEx) {
@@ -100,7 +100,7 @@ namespace Real{
 				p += SizeLen + bytesLen;
 			}
 
-			GNo = 0;
+			NextNo = 0;
 			return true;
 		}
 

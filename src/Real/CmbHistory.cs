@@ -134,9 +134,9 @@ namespace Real
                     }
                 }
             }
-            catch (Exception ex2)
+            catch (Exception ex)
             {
-                pEx = ex2;
+                pEx = ex;
                 return false;
             }
             return true;
@@ -159,9 +159,9 @@ namespace Real
                     }
                 }
             }
-            catch (Exception ex2)
+            catch (Exception ex)
             {
-                pEx = ex2;
+                pEx = ex;
                 return false;
             }
             return true;

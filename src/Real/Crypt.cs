@@ -47,9 +47,9 @@ namespace Real
         public static byte[] Decrypt(byte[] pBytes, string pIV = IV, string pKey = Key)
         {
             using (var rijndael = MakeRijndaelManaged(pIV, pKey))
-            using (var encryptor = rijndael.CreateDecryptor(rijndael.Key, rijndael.IV))
+            using (var decryptor = rijndael.CreateDecryptor(rijndael.Key, rijndael.IV))
             {
-                return encryptor.TransformFinalBlock(pBytes, 0, pBytes.Length);
+                return decryptor.TransformFinalBlock(pBytes, 0, pBytes.Length);
             }
         }
         /// <summary>
@@ -111,22 +111,22 @@ namespace Real
             {
                 return false;
             }
-            string vText_; ;
+            string vTextDecrypted; ;
             try
             {
-                vText_ = Decrypt(vText, pCharCodeKind, pPassword, Key);
+                vTextDecrypted = Decrypt(vText, pCharCodeKind, pPassword, Key);
             }
             catch
             {
                 pEx = new Exception(pNotMatchMsg);
                 return false;
             }
-            if (!vText_.StartsWith(pPassword))
+            if (!vTextDecrypted.StartsWith(pPassword))
             {
                 pEx = new Exception(pNotMatchMsg);
                 return false;
             }
-            vRet = ToolFile.WriteFileAll(pPathTo, vText_.Substring(pPassword.Length), out pEx, pCharCodeKind);
+            vRet = ToolFile.WriteFileAll(pPathTo, vTextDecrypted.Substring(pPassword.Length), out pEx, pCharCodeKind);
             if (!vRet)
             {
                 return false;

@@ -600,9 +600,9 @@ namespace Real
         }
         bool ExistTaboo(string pStr)
         {
-            foreach (var tiple in GetTabooRepTuples())
+            foreach (var tuple in GetTabooRepTuples())
             {
-                if (pStr.Contains(tiple[0]))
+                if (pStr.Contains(tuple[0]))
                 {
                     return true;
                 }
@@ -619,17 +619,17 @@ namespace Real
         }
         string TabooToRep(string pStr)
         {
-            foreach (var tiple in GetTabooRepTuples())
+            foreach (var tuple in GetTabooRepTuples())
             {
-                pStr = pStr.Replace(tiple[0], tiple[1]);
+                pStr = pStr.Replace(tuple[0], tuple[1]);
             }
             return pStr;
         }
         string RepToTaboo(string pStr)
         {
-            foreach (var tiple in GetTabooRepTuples())
+            foreach (var tuple in GetTabooRepTuples())
             {
-                pStr = pStr.Replace(tiple[1], tiple[0]);
+                pStr = pStr.Replace(tuple[1], tuple[0]);
             }
             return pStr;
         }
@@ -659,12 +659,12 @@ namespace Real
                 pResult.AddRange(pStr.Split(Delimiter));
                 return true;
             }
-            var partiron = false;
+            var inDQ = false;
             var line = "";
             var linedQ = new List<string>();
             foreach (var c in pStr)
             {
-                if ((!partiron) && (c == Delimiter))
+                if ((!inDQ) && (c == Delimiter))
                 {
                     linedQ.Add(line);
                     line = "";
@@ -673,11 +673,11 @@ namespace Real
                 line += c.ToString();
                 if (c == '"')
                 {
-                    partiron = !partiron;
+                    inDQ = !inDQ;
                     continue;
                 }
             }
-            if (partiron)
+            if (inDQ)
             {
                 return false;
             }

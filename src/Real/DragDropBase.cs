@@ -45,9 +45,9 @@ namespace Real
       // Only file-system drops are accepted. Text and other formats leave the list empty.
       if( !e.Data.GetDataPresent(DataFormats.FileDrop) ) { return false; }
 
-      String[] vArrs = e.Data.GetData(DataFormats.FileDrop, false) as String[];
+      String[] vDropPaths = e.Data.GetData(DataFormats.FileDrop, false) as String[];
 
-      foreach( String vArr in vArrs )
+      foreach( String vDropPath in vDropPaths )
       {
         // Any other DragDropType value accepts every dropped entry without checking it.
         switch( DragDropType )
@@ -55,14 +55,14 @@ namespace Real
         case DragDropType.File:
           // Entries of the wrong kind are skipped, not rejected, so a mixed drop still succeeds if
           // one entry fits.
-          if( !ToolFile.IsFile(vArr, out Exception vEx0) ) { continue; }
+          if( !ToolFile.IsFile(vDropPath, out Exception vEx0) ) { continue; }
           break;
         case DragDropType.Directory:
-          if( !ToolFile.IsDirectory(vArr, out Exception vEx2) ) { continue; }
+          if( !ToolFile.IsDirectory(vDropPath, out Exception vEx2) ) { continue; }
           break;
         }
  
-        pPaths.Add(vArr);
+        pPaths.Add(vDropPath);
       }
            
       // False when nothing passed the filter, even though the drop had file data.

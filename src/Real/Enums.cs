@@ -1,6 +1,6 @@
 using System.IO;
 using System.Windows.Forms;
-using IWshRuntimeLibrary;                           //参照設定に追加した[WindowsScriptngHostオブジェクトモジュール:Microsoft社]を利用
+using IWshRuntimeLibrary;                           //参照設定に追加した[Windows Script Host Object Model:Microsoft社]を利用
 
 namespace Real
 {

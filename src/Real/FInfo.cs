@@ -61,12 +61,12 @@ namespace Real
                 {
                     return null;
                 }
-                FInfo pParent = Parent;
-                while (pParent.Parent != null)
+                FInfo parent = Parent;
+                while (parent.Parent != null)
                 {
-                    pParent = pParent.Parent;
+                    parent = parent.Parent;
                 }
-                return pParent;
+                return parent;
             }
         }
 

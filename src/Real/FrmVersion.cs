@@ -17,12 +17,12 @@ namespace Real
             Text = pTitle;
 
             LblVersion.Text = pTitle;
-            int v1, v2, v3, v4;
+            int major, minor, buildNo, privateNo;
             Exception ex;
             // If the file version can't be read, the label shows only the title.
-            if (ToolSys.GetFileVersion(out v1, out v2, out v3, out v4, out ex))
+            if (ToolSys.GetFileVersion(out major, out minor, out buildNo, out privateNo, out ex))
             {
-                LblVersion.Text += " Version " + (v1.ToString() + "." + v2.ToString() + "." + v3.ToString() + "." + v4.ToString());
+                LblVersion.Text += " Version " + (major.ToString() + "." + minor.ToString() + "." + buildNo.ToString() + "." + privateNo.ToString());
             }
 
             LblCopyright.Text = "Copyright (C) " + pYear.ToString() + " Sample Corp.";

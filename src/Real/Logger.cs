@@ -12,7 +12,7 @@ namespace Real
     public class Logger
     {
         /// <summary>ログフォルダ名書式</summary>
-        private const string NameFoamat = "yyyyMMdd";
+        private const string NameFormat = "yyyyMMdd";
         /// <summary>行数</summary>
         private const int LNoDCnt = 4;
         /// <summary>単語区切り</summary>
@@ -97,8 +97,8 @@ namespace Real
             DelOldFile(DelDay);
 
             // The file is named from the same yyyyMMdd pattern that DelOldFile parses back, so
-            // changing NameFoamat changes both the file name and which files count as old.
-            var FilePath = DirPath + @"\" + DateTime.Now.ToString(NameFoamat) + ".log";   // ファイルパス
+            // changing NameFormat changes both the file name and which files count as old.
+            var FilePath = DirPath + @"\" + DateTime.Now.ToString(NameFormat) + ".log";   // ファイルパス
 
             using (var FileInOut = new FileInOut(FilePath, CharCodeKind))
             {
@@ -235,16 +235,16 @@ namespace Real
         private int GetFormatPart(string pStr, char pChar)
         {
             // A name shorter than the pattern, such as "a.log", cannot be parsed and returns -1.
-            if (pStr.Length < NameFoamat.Length)
+            if (pStr.Length < NameFormat.Length)
             {
                 return -1;
             }
 
             // パーツ文字格納
             var n = "";
-            for (var ii = 0; ii < NameFoamat.Length; ii++)
+            for (var ii = 0; ii < NameFormat.Length; ii++)
             {
-                if (NameFoamat[ii] == pChar)
+                if (NameFormat[ii] == pChar)
                 {
                     // Characters are taken from the positions where the pattern holds pChar; for
                     // "20240315.log" and 'M' these are positions 4 and 5, giving "03", which is 3.

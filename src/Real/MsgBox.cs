@@ -108,17 +108,17 @@ namespace Real
 
             // Right edge of the last button plus one gap plus the left margin. For example, two
             // 75-wide buttons at 25 and 110 give 195 + 25 = 220.
-            int neeWidth = GetNextLeft(prev) + BtnLeft;
+            int needWidth = GetNextLeft(prev) + BtnLeft;
 
-            if (Width < neeWidth)
+            if (Width < needWidth)
             {
-                Width = neeWidth;
+                Width = needWidth;
                 return;
             }
 
             // The spare width is split evenly, which centres the button row. For example, a width
             // of 300 with 220 needed shifts every button by 40.
-            int dif = (Width - neeWidth) / 2;
+            int dif = (Width - needWidth) / 2;
 
             foreach (KeyValuePair<Button, DialogResult> wk in Buttons)
             {

@@ -68,21 +68,21 @@ namespace Real
         public ContentAlignment? Get(ContentAlignment? pAlign = null, int? pLeft = null, int? pTop = null)
         {
             Result = null;
-            int Lf, Tp;
+            int left, top;
             // If only pLeft is given, the cast of a null pTop throws; both must be given, or
             // neither.
             if (pLeft == null)
             {
-                Lf = Cursor.Position.X;
-                Tp = Cursor.Position.Y;
+                left = Cursor.Position.X;
+                top = Cursor.Position.Y;
             }
             else
             {
-                Lf = (int)pLeft;
-                Tp = (int)pTop;
+                left = (int)pLeft;
+                top = (int)pTop;
             }
 
-            MakeForm(pAlign, Lf, Tp);
+            MakeForm(pAlign, left, top);
             // This blocks the caller while still pumping messages, until a click or a loss of
             // focus clears Dsp.
             while (Dsp)

@@ -226,17 +226,17 @@ namespace Real
         if( Avg ) { return GetByteMakeAvg(vByteCnts); }
 
         Int32 vCntMax   = 0;
-        Boolean vImpair = true;
+        Boolean vTie = true;
 
         for( Int32 vIdx = 0; vIdx <= 255; vIdx++ )
         {
           // The first value that reaches a new maximum clears the tie flag, and any later equal
           // count sets it again.
-          if( vCntMax < vByteCnts[vIdx] ) { vCntMax = vByteCnts[vIdx]; vResultByte = (Byte)vIdx; vImpair = false; }
-          else if(    vCntMax == vByteCnts[vIdx] ) { vImpair = true; }
+          if( vCntMax < vByteCnts[vIdx] ) { vCntMax = vByteCnts[vIdx]; vResultByte = (Byte)vIdx; vTie = false; }
+          else if(    vCntMax == vByteCnts[vIdx] ) { vTie = true; }
         }
 
-        if( !vImpair ) { return vResultByte; }
+        if( !vTie ) { return vResultByte; }
 
         // Counts below the maximum are dropped, so only the tied values are averaged. Two 10s and
         // two 20s give 15.

@@ -417,22 +417,22 @@ namespace Real
         /// </summary>
         public static int? CmpFile(string pPath1, string pPath2, out Exception pEx)
         {
-            long? pLen1 = GetFileLen(pPath1, out pEx);
-            if (pLen1 == null)
+            long? len1 = GetFileLen(pPath1, out pEx);
+            if (len1 == null)
             {
                 return null;
             }
-            long? pLen2 = GetFileLen(pPath2, out pEx);
-            if (pLen2 == null)
+            long? len2 = GetFileLen(pPath2, out pEx);
+            if (len2 == null)
             {
                 return null;
             }
 
-            if (pLen1 < pLen2)
+            if (len1 < len2)
             {
                 return -1;
             }
-            else if (pLen1 > pLen2)
+            else if (len1 > len2)
             {
                 return 1;
             }
@@ -470,18 +470,18 @@ namespace Real
         /// </summary>
         public static double? GetNotMatchRateSameFile(string pPath1, string pPath2, out Exception pEx)
         {
-            long? pLen1 = GetFileLen(pPath1, out pEx);
-            if (pLen1 == null)
+            long? len1 = GetFileLen(pPath1, out pEx);
+            if (len1 == null)
             {
                 return null;
             }
-            long? pLen2 = GetFileLen(pPath2, out pEx);
-            if (pLen2 == null)
+            long? len2 = GetFileLen(pPath2, out pEx);
+            if (len2 == null)
             {
                 return null;
             }
 
-            if (pLen1 != pLen2)
+            if (len1 != len2)
             {
                 return 1.0;
             }
@@ -505,7 +505,7 @@ namespace Real
             }
 
             // Two empty files have no differing bytes and give 0.
-            return pLen1 == 0 ? 0 : dif / 255 / (long)pLen1;
+            return len1 == 0 ? 0 : dif / 255 / (long)len1;
         }
 
         public static string GetRndTempFileName()
@@ -523,11 +523,11 @@ namespace Real
             {
                 // GetTempPath already ends with a separator, so the result contains a doubled
                 // backslash, which Windows accepts.
-                string pFile = path + @"\" + Path.GetRandomFileName();
+                string file = path + @"\" + Path.GetRandomFileName();
 
-                if (!IsFile(pFile, out ex))
+                if (!IsFile(file, out ex))
                 {
-                    return pFile;
+                    return file;
                 }
 
                 i++;
@@ -564,10 +564,10 @@ namespace Real
             pFInfo.LowInfos.Sort((FInfo x, FInfo y) => { return string.Compare(x.Name, y.Name); });
 
             //  pFInfo 配下の全サブフォルダ・・・SortInfoByName(サブフォルダ) を呼び出す
-            foreach (FInfo pSrhInfo in pFInfo.LowInfos)
+            foreach (FInfo fInfo in pFInfo.LowInfos)
             {
                 // サブフォルダ分の再帰呼び出し
-                SortInfoByName(pSrhInfo);
+                SortInfoByName(fInfo);
             }
         }
 

@@ -10,8 +10,8 @@ namespace Real
     {
         public static void SetTabIndex(Form pForm, int pTopDif = 5, int pSep = 1)
         {
-            int pTabIndex = 0;
-            SetTabIndex(pForm, pTopDif, ref pTabIndex, pSep);
+            int tabIndex = 0;
+            SetTabIndex(pForm, pTopDif, ref tabIndex, pSep);
         }
 
         /// <summary>

@@ -29,8 +29,8 @@ namespace Real
         //  数字を考慮したソート
         public static int Compare(string pStr1, string pStr2)
         {
-            List<string> lStr1 = Compare(pStr1);
-            List<string> lStr2 = Compare(pStr2);
+            List<string> lStr1 = SplitDigits(pStr1);
+            List<string> lStr2 = SplitDigits(pStr2);
 
             for (int i1 = 0, i2 = 0; ; i1++, i2++)
             {
@@ -61,10 +61,10 @@ namespace Real
                 {
                     // This is ordinal-aware culture comparison. Equal numeric values such as "01"
                     // and "1" count as equal and the loop moves to the next run.
-                    int len = lStr1[i1].CompareTo(lStr2[i2]);
-                    if (len != 0)
+                    int cmp = lStr1[i1].CompareTo(lStr2[i2]);
+                    if (cmp != 0)
                     {
-                        return len;
+                        return cmp;
                     }
                 }
             }
@@ -74,7 +74,7 @@ namespace Real
         /// Splits a string into alternating runs of digits and non-digits. "ab12c" gives "ab", "12"
         /// and "c"; an empty string gives one empty run.
         /// </summary>
-        static List<string> Compare(string pStr)
+        static List<string> SplitDigits(string pStr)
         {
             List<string> rtn = new List<string>();
 

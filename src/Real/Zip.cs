@@ -215,10 +215,10 @@ namespace Real {
 						while (true) {
 							// The entry is read one byte at a time into a list, so memory use
 							// grows with the entry size.
-							int readed = zs.ReadByte();
-							if (readed < 0) break;
+							int value = zs.ReadByte();
+							if (value < 0) break;
 
-							list.Add((byte)readed);
+							list.Add((byte)value);
 						}
 
 						pBytes = list.ToArray();

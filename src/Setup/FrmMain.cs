@@ -744,28 +744,28 @@ namespace Setup
                 }
             }
 
-            string Ret = RegKeyBase + FDirName;
-            if (!RegAddOne(pInstallData, Ret, "", "", out pEx))
+            string KeyName = RegKeyBase + FDirName;
+            if (!RegAddOne(pInstallData, KeyName, "", "", out pEx))
             {
                 return false;
             }
-            Ret += @"\" + "shell";
+            KeyName += @"\" + "shell";
 
-            if (!RegAddOne(pInstallData, Ret, "", "", out pEx))
+            if (!RegAddOne(pInstallData, KeyName, "", "", out pEx))
             {
                 return false;
             }
-            Ret += @"\" + "open";
+            KeyName += @"\" + "open";
 
-            if (!RegAddOne(pInstallData, Ret, "", "", out pEx))
+            if (!RegAddOne(pInstallData, KeyName, "", "", out pEx))
             {
                 return false;
             }
-            Ret += @"\" + "command";
+            KeyName += @"\" + "command";
             // This gives, for example, "C:\Program Files\App\App.exe" "%1", with both parts quoted
             // so paths containing spaces stay whole.
             string Val = "\"" + pExePath + "\"" + " \"%1\"";
-            if (!RegAddOne(pInstallData, Ret, "", Val, out pEx))
+            if (!RegAddOne(pInstallData, KeyName, "", Val, out pEx))
             {
                 return false;
             }

@@ -123,16 +123,16 @@ public partial class FrmMain : Form
     void DelReg()
     {
         // ユーザー
-        foreach (string keyA in InstallData.RegKeysUsr)
+        foreach (string key in InstallData.RegKeysUsr)
         {
             // Registry keys are removed even when some files could not be deleted.
-            RegistryIO.DelKey(keyA, "", RegistryIOKind.CurrentUser);
+            RegistryIO.DelKey(key, "", RegistryIOKind.CurrentUser);
         }
 
         // ローカル
-        foreach (string keyA in InstallData.RegKeysPC)
+        foreach (string key in InstallData.RegKeysPC)
         {
-            RegistryIO.DelKey(keyA, "", RegistryIOKind.LocalMachine);
+            RegistryIO.DelKey(key, "", RegistryIOKind.LocalMachine);
         }
     }
 }

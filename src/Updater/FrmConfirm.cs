@@ -22,12 +22,12 @@ namespace Updater
             InitializeComponent();
             GrpDetail.Visible = false;
 
-            if (pHistoryData.GetMaxVersion(out int maxMajor, out int maxMinor, out int maxBudNo, out int maxPriNo)) {
-                string verMax = maxMajor.ToString() + "." + maxMinor.ToString() + "." + maxBudNo.ToString() + "." + maxPriNo.ToString();
-                if (Real.ToolSys.GetFileVersion(out int nowMajor, out int nowMinor, out int nowBudNo, out int nowPriNo, out Exception ex, pPath)) {
-                    LblVersion.Text += nowMajor.ToString() + "." + nowMinor.ToString() + "." + nowBudNo.ToString() + "." + nowPriNo.ToString();
+            if (pHistoryData.GetMaxVersion(out int maxMajor, out int maxMinor, out int maxBuildNo, out int maxPrivateNo)) {
+                string verMax = maxMajor.ToString() + "." + maxMinor.ToString() + "." + maxBuildNo.ToString() + "." + maxPrivateNo.ToString();
+                if (Real.ToolSys.GetFileVersion(out int nowMajor, out int nowMinor, out int nowBuildNo, out int nowPrivateNo, out Exception ex, pPath)) {
+                    LblVersion.Text += nowMajor.ToString() + "." + nowMinor.ToString() + "." + nowBuildNo.ToString() + "." + nowPrivateNo.ToString();
                     int y = 40;
-                    foreach (string s in pHistoryData.GetLines(nowMajor, nowMinor, nowBudNo, nowPriNo)) {
+                    foreach (string s in pHistoryData.GetLines(nowMajor, nowMinor, nowBuildNo, nowPrivateNo)) {
                         var label = new Label() {
                             Text = s,
                             Left = 10,

@@ -18,8 +18,8 @@ namespace Updater
                     if (file.ReadLine(out string line, out _, false, false) != 0) {
                         break;
                     }
-                    if (IsVersion(line, out int major, out int minor, out int budNo, out int priNo)) {
-                        data = new Data(major, minor, budNo, priNo);
+                    if (IsVersion(line, out int major, out int minor, out int buildNo, out int privateNo)) {
+                        data = new Data(major, minor, buildNo, privateNo);
                         DataLst.Add(data);
                     }
                     else {

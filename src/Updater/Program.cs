@@ -11,7 +11,7 @@ namespace Updater
         private const string IniName = "Updater.ini"; //自信と同じフォルダにある
         private const string IniSection = "Updater";  //セクション[Updater]
         private const string IniKeyNewIniPath = "NewIniPath";      //最新のIniファイルのパス(絶対パスで)
-        private const string IniKeyNewIniURL = "NewIniUrl";        //最新のIniファイルのWeb URL
+        private const string IniKeyNewIniUrl = "NewIniUrl";        //最新のIniファイルのWeb URL
         private const string IniKeyUpdateExe = "UpdateExe";        //更新するアプリケーションの種類
         private const string IniKeyNowExePath = "NowExePath";      //実行しているアプリケーションのパス
         private const string IniKeyNewExePath = "NewExePath";      //最新版のアプリケーションのパス
@@ -26,7 +26,7 @@ namespace Updater
         private const string MsgErrGetNow = "実行ファイルの更新日時の取得に失敗しました。\n";
         private const string MsgErrNoneAuth = "最新のプログラムがありますが、管理者権限がないため更新できません。";
         private const string MsgErrUpFile = "{0}の更新に失敗しました。\n";
-        private const int SleepSec = 10000; //待機時間
+        private const int SleepMSec = 10000; //待機時間
 
         private const string HistoryFile = "History.txt";
         private static string NowExePath; //最後に実行していたパス
@@ -44,7 +44,7 @@ namespace Updater
                 return 0;
             }
             UpdateIniFile(true, IniKeyNewIniPath);
-            UpdateIniFile(false, IniKeyNewIniURL);
+            UpdateIniFile(false, IniKeyNewIniUrl);
 
             if (args.Length < 1) {
                 int updMode = IniFile.Get<int>(IniSection, IniKeyUpdateExe, 0);
@@ -61,16 +61,16 @@ namespace Updater
             }
 
             //自分と同じ名前のプロセスが１つもなくなるまで待つ
-            var pname = Path.GetFileNameWithoutExtension(NowExePath);
+            var processName = Path.GetFileNameWithoutExtension(NowExePath);
             int ms;
-            for (ms = 0; ms < SleepSec; ms += 100) {
-                Process[] processes = Process.GetProcessesByName(pname);
+            for (ms = 0; ms < SleepMSec; ms += 100) {
+                Process[] processes = Process.GetProcessesByName(processName);
                 if (processes.Length < 1) {//プロセスがないので終了
                     break;
                 }
                 Thread.Sleep(100);
             }
-            if (ms >= SleepSec) {    //長かったのでそのまま終了
+            if (ms >= SleepMSec) {    //長かったのでそのまま終了
                 MessageBox.Show(MsgErrExistProcess);
                 return 0;
             }
@@ -229,9 +229,9 @@ namespace Updater
         /// <param name="pFile">ファイルパスかURLか</param>
         /// <param name="pIniKey">指定Key</param>
         /// <param name="pNowPath">更新するファイル</param>
-        /// <param name="pDspErrSmg">エラーメッセージ表示するか</param>
+        /// <param name="pDspErrMsg">エラーメッセージ表示するか</param>
         /// <returns>1:成功、-1:失敗</returns>
-        private static int UpdateFile(bool pFile, string pIniKey, string pNowPath, bool pDspErrSmg)
+        private static int UpdateFile(bool pFile, string pIniKey, string pNowPath, bool pDspErrMsg)
         {
             string NewPath = IniFile.Get(IniSection, pIniKey, "");
             if (NewPath == "") {
@@ -241,12 +241,12 @@ namespace Updater
             string rndPath = Real.ToolFile.GetRndTempFileName();
             if (!Real.ToolFile.MoveFile(pNowPath, rndPath, out Exception ex, true)) {
                 if (ex.GetType() == typeof(System.UnauthorizedAccessException)) {
-                    if (pDspErrSmg) {
+                    if (pDspErrMsg) {
                         MessageBox.Show(MsgErrNoneAuth);
                     }
                 }
                 else {
-                    if (pDspErrSmg) {
+                    if (pDspErrMsg) {
                         MessageBox.Show(string.Format(MsgErrUpFile, pNowPath) + ex.Message);
                     }
                 }
@@ -261,7 +261,7 @@ namespace Updater
             if (!FileGetResult) {
                 //元に戻す
                 Real.ToolFile.MoveFile(rndPath, pNowPath, out Exception _, true);
-                if (pDspErrSmg) {
+                if (pDspErrMsg) {
                     MessageBox.Show(string.Format(MsgErrUpFile, pNowPath) + FileGetEx.Message);
                 }
                 return -1;

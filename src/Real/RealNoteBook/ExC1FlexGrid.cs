@@ -355,8 +355,8 @@ namespace RealNoteBook {
     public string ExGetInData(int pRow, int pCol, string pName) {
       // Keys are by position, so inserting or removing rows or columns does not move this data
       // with the cells.
-      var OutData = new Tuple<int, int, string>(pRow, pCol, pName);
-      if (InData.ContainsKey(OutData)) return InData[OutData];
+      var key = new Tuple<int, int, string>(pRow, pCol, pName);
+      if (InData.ContainsKey(key)) return InData[key];
       return "";
     }
 
@@ -366,11 +366,11 @@ namespace RealNoteBook {
     /// <param name="pName">データ名</param>
     /// <param name="pData">格納データ</param>
     public void ExSetInData(int pRow, int pCol, string pName, string pData) {
-      var OutData = new Tuple<int, int, string>(pRow, pCol, pName);
-      if (InData.ContainsKey(OutData))
-        InData[OutData] = pData;
+      var key = new Tuple<int, int, string>(pRow, pCol, pName);
+      if (InData.ContainsKey(key))
+        InData[key] = pData;
       else
-        InData.Add(OutData, pData);
+        InData.Add(key, pData);
     }
 
     /// <summary>

@@ -1,5 +1,5 @@
 using System.Windows.Forms;
-using IWshRuntimeLibrary;                           //参照設定に追加した[WindowsScriptngHostオブジェクトモジュール:Microsoft社]を利用
+using IWshRuntimeLibrary;                           //参照設定に追加した[Windows Script Host Object Model:Microsoft社]を利用
 using System.Threading;
 using Real;
 

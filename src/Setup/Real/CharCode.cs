@@ -50,7 +50,7 @@ namespace Real{
 		/// 文字列から文字コードを使ってバイト配列を作成する。
 		/// </summary>
 		/// <param name="pStr">バイト配列化対象文字列</param>
-		/// <returns>Encording.GetBytesメソッド結果</returns>
+		/// <returns>Encoding.GetBytesメソッド結果</returns>
 		public byte[] StrToBytes(string pStr) => Encoding.GetBytes(pStr);
 
 		/// <summary>
@@ -59,7 +59,7 @@ namespace Real{
 		/// <param name="pBytes">文字列化対象バイナリ</param>
 		/// <param name="pStart">開始index</param>
 		/// <param name="pCnt">個数</param>
-		/// <returns>Encording.GetStringメソッド結果</returns>
+		/// <returns>Encoding.GetStringメソッド結果</returns>
 		public string BytesToStr(byte[] pBytes, int pStart = 0, int pCnt = Int32.MaxValue) => Encoding.GetString(pBytes, pStart, pCnt < pBytes.Length - pStart ? pCnt : pBytes.Length - pStart);
 	}
 

@@ -59,8 +59,8 @@ namespace Real {
 				Form.Cursor = Cursors.Default;
 			}
 			private void Set( Control pControl, bool pEnable ) {
-				foreach( Control contol in pControl.Controls ) {
-					Set( contol, pEnable );
+				foreach( Control control in pControl.Controls ) {
+					Set( control, pEnable );
 				}
 				if( ! pEnable && ! pControl.Enabled ) Disabled.Add( pControl );
 				pControl.Enabled = pEnable && ! Disabled.Contains( pControl );
