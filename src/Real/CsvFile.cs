@@ -334,10 +334,9 @@ namespace Real
             pEx = null;
             if (LineLst.Count < 1)
             {
-                var bret = ToolFile.MakeEmptyFile(pPath, out pEx);
-                if (!bret)
+                if (!ToolFile.MakeEmptyFile(pPath, out pEx))
                 {
-                    return -1;
+                    return Result.Exception;
                 }
                 return 0;
             }
@@ -508,7 +507,7 @@ namespace Real
                 pEx = new Exception(ErrMsgColCnt);
                 ret = Result.ColCntErr;
             }
-            if ((ret < 0) && (ret != -2))
+            if ((ret < 0) && (ret != Result.Eof))
             {
                 DelAll();
             }
@@ -566,7 +565,7 @@ namespace Real
             {
                 ret = LoadLine(pFileInOut, out pEx);
             } while (ret >= 0);
-            if (ret != -2)
+            if (ret != Result.Eof)
             {
                 return ret;
             }

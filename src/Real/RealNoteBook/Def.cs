@@ -41,7 +41,7 @@ namespace RealNoteBook {
     public const int GrdColWidthMin = 10;
 
     /// <summary>表示可能なフォントサイズ一覧</summary>
-    public static readonly System.Collections.Generic.List<int> FontSize = new System.Collections.Generic.List<int>{ 8, 9, GrdColWidthMin, 11, 12, 14, 16, 18, 20, 22, 24, 26, 28, 36, 48, 72 };
+    public static readonly System.Collections.Generic.List<int> FontSize = new System.Collections.Generic.List<int>{ 8, 9, 10, 11, 12, 14, 16, 18, 20, 22, 24, 26, 28, 36, 48, 72 };
 
     /// <summary>複数行テキストの右矢印表示領域の幅</summary>
     public const int RcbWidth = 20;

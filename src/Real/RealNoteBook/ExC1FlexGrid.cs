@@ -378,7 +378,7 @@ namespace RealNoteBook {
     /// row, so the default exports to the end.
     /// </summary>
     public bool ExSaveCsv(string pPath, out Exception pEx
-        , int pSRow = 0, int pERow = 2147483647) {
+        , int pSRow = 0, int pERow = int.MaxValue) {
       var wCsv = new Real.CsvFile(Real.CsvFileFormat.Normal, ',', 0, Real.CharCodeKind.ShiftJis_CrLf);
       // Fixed rows are included from row 0, so the header row is exported as well.
       if (pERow > Rows.Count - 1) pERow = Rows.Count - 1;
