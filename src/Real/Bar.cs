@@ -53,7 +53,7 @@ namespace Real {
 		private int PreWidth;
 		public void Dsp() {
 			// Bar width in pixels. Example: Value 30, MaxValue 120, Width 200 gives 50.
-			var bar = (int)(((double)Value / (double)MaxValue) * Width);
+			var bar = (int)((Value / MaxValue) * Width);
 			// Skips the redraw and DoEvents when neither the bar width nor the control width has
 			// changed; the percent label is still updated.
 			if (DspWidth == bar && PreWidth == Width) {
@@ -139,7 +139,7 @@ namespace Real {
 
 			LblPercent.Left = Left + Width + LblPercentLeft;
 			// Truncated, not rounded. Example: 30 of 120 gives "25%".
-			LblPercent.Text = ((int)(((double)Value / (double)MaxValue) * 100)).ToString() + "%";
+			LblPercent.Text = ((int)((Value / MaxValue) * 100)).ToString() + "%";
 			LblPercent.Update();
 		}
 	}

@@ -71,7 +71,7 @@ namespace Real{
 		public bool Load(string pPath, out Exception pEx) {
 			var len = ToolFile.GetFileLen(pPath, out pEx);
 			if(len == null) { return false; }
-			var fileLen = (int)(long)len;
+			var fileLen = (int)len;
 			Data = new byte[fileLen];
 
 			try {

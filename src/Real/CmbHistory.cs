@@ -36,8 +36,7 @@ namespace Real
             }
             if (AutoSave)
             {
-                Exception? ex;
-                Save(out ex);
+                Save(out _);
             }
             base.OnSelectedIndexChanged(e);
         }
@@ -65,8 +64,7 @@ namespace Real
                 Items.Remove(SelectedItem);
                 if (AutoSave)
                 {
-                    Exception? ex;
-                    Save(out ex);
+                    Save(out _);
                 }
             }
             base.OnKeyDown(e);

@@ -81,7 +81,7 @@ namespace Real
             {
                 return false;
             }
-            var vTextEncrypted = Encrypt(pPassword + vText, pCharCodeKind, pPassword, Key); ;
+            var vTextEncrypted = Encrypt(pPassword + vText, pCharCodeKind, pPassword, Key);
             vRet = ToolFile.WriteFileAll(pPathTo, vTextEncrypted, out pEx, CharCodeKind.ShiftJis_CrLf);
             if (!vRet)
             {
@@ -111,7 +111,7 @@ namespace Real
             {
                 return false;
             }
-            string vTextDecrypted; ;
+            string vTextDecrypted;
             try
             {
                 vTextDecrypted = Decrypt(vText, pCharCodeKind, pPassword, Key);
@@ -141,8 +141,8 @@ namespace Real
         {
             using (var sha256 = SHA256.Create())
             {
-                pIV = Convert.ToBase64String(sha256.ComputeHash(Encoding.UTF8.GetBytes(pIV.ToString()))).Substring(0, 16);
-                pKey = Convert.ToBase64String(sha256.ComputeHash(Encoding.UTF8.GetBytes(pKey.ToString()))).Substring(0, 16);
+                pIV = Convert.ToBase64String(sha256.ComputeHash(Encoding.UTF8.GetBytes(pIV))).Substring(0, 16);
+                pKey = Convert.ToBase64String(sha256.ComputeHash(Encoding.UTF8.GetBytes(pKey))).Substring(0, 16);
                 return new RijndaelManaged
                 {
                     BlockSize = 128,

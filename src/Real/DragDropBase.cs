@@ -55,10 +55,10 @@ namespace Real
         case DragDropType.File:
           // Entries of the wrong kind are skipped, not rejected, so a mixed drop still succeeds if
           // one entry fits.
-          if( !ToolFile.IsFile(vDropPath, out Exception vEx0) ) { continue; }
+          if( !ToolFile.IsFile(vDropPath, out _) ) { continue; }
           break;
         case DragDropType.Directory:
-          if( !ToolFile.IsDirectory(vDropPath, out Exception vEx2) ) { continue; }
+          if( !ToolFile.IsDirectory(vDropPath, out _) ) { continue; }
           break;
         }
  

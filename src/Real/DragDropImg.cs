@@ -42,13 +42,9 @@ namespace Real
 
     protected override void Drop(Object sender, DragEventArgs e)
     {
-#pragma warning disable IDE0019 // パターン マッチングを使用する
-      PictureBox vPictureBox = Control as PictureBox;
-#pragma warning restore IDE0019 // パターン マッチングを使用する
-
       // Drop runs only after DragEnter has set Copy, so Bitmap holds the image checked at that
       // point.
-      vPictureBox.Image = Bitmap;
+      (Control as PictureBox).Image = Bitmap;
 
       Completed?.Invoke(this, new DragDropImgEventArgs(FilePath));
     }

@@ -299,7 +299,7 @@ namespace Real{
 			/// <returns>セクション、キー、値の順のリスト</returns>
 			public List<Tuple<string, string, string>> GetAll() {
 				var vRtn = new List<Tuple<string, string, string>>();
-				if(!LoadFlg) { Load(out Exception dmy); }
+				if(!LoadFlg) { Load(out _); }
 
 				foreach(var tSection in Lines) {
 					// Key lines before the first section sit in the root with Section "" and are
@@ -444,7 +444,7 @@ namespace Real{
 			private Line SrhSection(string pSection) {
 				// Loads on first lookup. A load error is ignored and the lookup runs on whatever
 				// was read; after a failed read of an existing file the next lookup loads again.
-				if(!LoadFlg) { Load(out Exception dmy); }
+				if(!LoadFlg) { Load(out _); }
 				foreach(var tSection in Lines) {
 					if(tSection.Section == "") { continue; }
 					if(tSection.Section != pSection) { continue; }

@@ -26,9 +26,7 @@ namespace Real
           {
             // The image is copied into a new Bitmap so the file stream can close. An image that
             // still depended on the stream would fail once it was disposed.
-            Bitmap vBitmap = new Bitmap(vImage);
-
-            return vBitmap;
+            return new Bitmap(vImage);
           }
         }
       }

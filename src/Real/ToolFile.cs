@@ -501,7 +501,7 @@ namespace Real
 
             for (int i = 0; i < bytes1.Length; i++)
             {
-                dif += Math.Abs((int)bytes1[i] - (int)bytes2[i]);
+                dif += Math.Abs(bytes1[i] - bytes2[i]);
             }
 
             // Two empty files have no differing bytes and give 0.
@@ -516,9 +516,7 @@ namespace Real
             // The temp directory normally exists; this only creates it when it is missing.
             MakeDirectory(path, out ex);
 
-            int i = 0;
-            // Loops until an unused random name is found; i is only counted and never limits the
-            // loop.
+            // Loops until an unused random name is found.
             while (true)
             {
                 // GetTempPath already ends with a separator, so the result contains a doubled
@@ -529,8 +527,6 @@ namespace Real
                 {
                     return file;
                 }
-
-                i++;
             }
         }
 

@@ -83,8 +83,7 @@ namespace Real
             foreach (char c in pStr)
             {
                 int type2 = -1;
-                int i;
-                if (int.TryParse(c.ToString(), out i))
+                if (int.TryParse(c.ToString(), out _))
                 {
                     type2 = 1;
                 }
